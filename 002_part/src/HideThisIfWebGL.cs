@@ -1,0 +1,8 @@
+using UnityEngine;
+
+public class HideThisIfWebGL : MonoBehaviour
+{
+    void Awake()
+    {
+    }
+}
