@@ -280,15 +280,15 @@ namespace SolriVia
 
         #endregion
         #region Vector3 Axis Setting Shortcuts
-        public static void SetX(this Vector3 a, float x)
+        public static void SetX(this ref Vector3 a, float x)
         {
             a = new Vector3(x, a.y, a.z);
         }
-        public static void SetY(this Vector3 a, float y)
+        public static void SetY(this ref Vector3 a, float y)
         {
             a = new Vector3(a.x, y, a.z);
         }
-        public static void SetZ(this Vector3 a, float z)
+        public static void SetZ(this ref Vector3 a, float z)
         {
             a = new Vector3(a.x, a.y, z);
         }
