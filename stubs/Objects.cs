@@ -34,6 +34,7 @@ namespace UnityEngine
         public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object => Host.Instantiate(original, position, rotation);
         public static void Destroy(Object obj) => Host.Destroy(obj);
         public static T FindObjectOfType<T>(bool includeInactive) where T : Object => Host.Find<T>(includeInactive);
+        public static T[] FindObjectsOfType<T>() where T : Object => Host.Live<T>().ToArray();
 
         public static void DontDestroyOnLoad(Object target)
         {
