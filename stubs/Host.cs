@@ -26,6 +26,7 @@ namespace StandIn
         static readonly List<GameObject> objects = new List<GameObject>();
         static readonly List<Object> toDestroy = new List<Object>();
         static readonly List<Coroutine> coroutines = new List<Coroutine>();
+        static readonly List<Action> inputs = new List<Action>();
         static readonly List<(MonoBehaviour owner, string method, float time)> invokes = new List<(MonoBehaviour, string, float)>();
         static int frame;
         static bool loading;
@@ -43,6 +44,7 @@ namespace StandIn
             toDestroy.Clear();
             coroutines.Clear();
             invokes.Clear();
+            inputs.Clear();
             scenes.Clear();
             exceptions.Clear();
             frame = 0;
@@ -86,6 +88,11 @@ namespace StandIn
                         Send(behaviour, "Start");
                     }
                 }
+                foreach (Action input in inputs.ToList())
+                {
+                    inputs.Remove(input);
+                    Call(input);
+                }
                 foreach (MonoBehaviour behaviour in Live<MonoBehaviour>().Where(b => b.started).ToList())
                 {
                     if (behaviour.onEnabled)
@@ -111,6 +118,12 @@ namespace StandIn
                 EndOfFrame();
             }
         }
+
+        /// <summary>
+        /// Runs an input event, such as a tap (SendMessage "OnMouseDown") or a button's click, in
+        /// the next frame before Update, where Unity delivers input.
+        /// </summary>
+        public static void Input(Action action) => inputs.Add(action);
 
         public static void Pause(bool paused) => SendAll("OnApplicationPause", paused);
 
