@@ -9,7 +9,7 @@ public class LibraryTests : HostTest
 {
     static void StartExample()
     {
-        Host.scenes.Add(("Library Example", Program.MakeScene));
+        Host.scenes.Add(("Library Example", LibraryExample.MakeScene));
         Host.Start(0);
         Host.Frames(1);
     }

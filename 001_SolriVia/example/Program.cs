@@ -8,7 +8,7 @@ using Object = UnityEngine.Object;
 /// Does the host's part for the library: makes one scene with its agents, sounds and twine, asks
 /// the library for effects by name, runs frames and prints what the library made of them.
 /// </summary>
-public class Program
+public class LibraryExample
 {
     public static void MakeScene()
     {

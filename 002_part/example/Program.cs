@@ -10,7 +10,7 @@ using Object = UnityEngine.Object;
 /// Does the host's part for the game: starts it with no save, plays levels 1 to 4 by tapping as a
 /// player would, and prints what the game's code made of it, then the level select it returns to.
 /// </summary>
-public class Program
+public class GameExample
 {
     const int Undo = -1;
 
@@ -26,7 +26,7 @@ public class Program
         new[] { 0, 0, 1, 0, 2, 2, 2, 1, 3, 1, 3, 2 },
     };
 
-    static string Path(Connection dog) => string.Join(" ", dog.nodes.Select(n => n.transform.position.x + "," + n.transform.position.z));
+    public static string Path(Connection dog) => string.Join(" ", dog.nodes.Select(n => n.transform.position.x + "," + n.transform.position.z));
 
     public static void Main()
     {
