@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using SolriVia;
 using StandIn;
 using UnityEngine;
@@ -68,7 +69,8 @@ public class LibraryExample
         Host.Frames(2);
 
         LineRenderer line = Object.FindObjectOfType<LineRenderer>(false);
-        Console.WriteLine("Twine: " + line.positionCount + " points from " + line.GetPosition(0) + " to " + line.GetPosition(line.positionCount - 1) + ", widths " + line.startWidth + " to " + line.endWidth + ", colours " + line.startColor + " to " + line.endColor);
+        string points = string.Join(" ", Enumerable.Range(0, line.positionCount).Select(i => line.GetPosition(i)));
+        Console.WriteLine("Twine: points " + points + ", widths " + line.startWidth + " to " + line.endWidth + ", colours " + line.startColor + " to " + line.endColor);
         Host.Frames(30);
         Transform icon = Object.FindObjectOfType<SparklerAgent_Icon>(false).transform;
         Console.WriteLine("Icon shown: scale " + icon.localScale);
