@@ -1,4 +1,3 @@
-using System;
 using System.Linq;
 using StandIn;
 using UnityEngine;
@@ -44,14 +43,6 @@ public abstract class GameTest : HostTest
 
     protected static string Path(Connection dog) => GameExample.Path(dog);
 
-    /// <summary>
-    /// Clicks a button, here a call, then runs two frames.
-    /// </summary>
-    protected static void Press(Action click)
-    {
-        Host.Input(click);
-        Host.Frames(2);
-    }
 
     protected static T Find<T>(string name) where T : Component => Object.FindObjectsOfType<T>().First(c => c.name == name);
 }

@@ -78,8 +78,8 @@ public class PlayTests : GameTest
         Assert.Equal("Up Tube(Clone)", Piece(1, 2));
 
         // Undo at the far end takes the pair back together.
-        Press(() => Game.RemoveLastNode());
-        Press(() => Game.RemoveLastNode());
+        Scenes.Press(() => Game.RemoveLastNode());
+        Scenes.Press(() => Game.RemoveLastNode());
         Assert.Equal("0,0 1,0", Path(Dog));
         Assert.Null(Scenes.NodeAt(2, 0).currentlyConnectedTo);
     }
@@ -93,7 +93,7 @@ public class PlayTests : GameTest
         Assert.True(Find<AudioSource>("Splash").isPlaying);
         Assert.False(Find<AudioSource>("Pop").isPlaying);
 
-        Press(() => Game.RemoveLastNode());
+        Scenes.Press(() => Game.RemoveLastNode());
         Assert.Equal("0,0", Path(Dog));
 
         // Entered from its last node, the list can't be walked backwards.
@@ -105,16 +105,16 @@ public class PlayTests : GameTest
     public void UndoAndRemovingANodeCutThePathBehindIt()
     {
         Play(1);
-        Press(() => Game.RemoveLastNode());
+        Scenes.Press(() => Game.RemoveLastNode());
         Taps(0, 0, 1, 0, 2, 0, 2, 1);
 
-        Press(() => Game.RemoveLastNode());
+        Scenes.Press(() => Game.RemoveLastNode());
         Assert.Equal("0,0 1,0 2,0", Path(Dog));
         Assert.Null(Scenes.NodeAt(2, 1).currentlyConnectedTo);
         Assert.Null(Piece(2, 0));
         Assert.Equal("Straight Tube(Clone)", Piece(1, 0));
 
-        Press(() => Game.TryRemoveNode(Scenes.NodeAt(1, 0)));
+        Scenes.Press(() => Game.TryRemoveNode(Scenes.NodeAt(1, 0)));
         Assert.Equal("0,0", Path(Dog));
         Assert.Null(Scenes.NodeAt(1, 0).currentlyConnectedTo);
         Assert.Null(Piece(1, 0));
@@ -136,7 +136,7 @@ public class PlayTests : GameTest
         Assert.True(Find<ParticleSystem>("Eat").transform.position == new Vector3(1, 0, 0));
         Assert.Equal("1/3", counter.text);
 
-        Press(() => Game.RemoveLastNode());
+        Scenes.Press(() => Game.RemoveLastNode());
         Assert.False(ham.active);
         Assert.True(ham.artContainer.activeSelf);
         Assert.Equal("0/3", counter.text);
@@ -160,16 +160,16 @@ public class PlayTests : GameTest
         Assert.True(Find<AudioSource>("Fanfare1").isPlaying);
         Assert.True(Find<AudioSource>("EatFoodLoop").isPlaying);
 
-        Press(() => Game.RemoveLastNode());
+        Scenes.Press(() => Game.RemoveLastNode());
         Assert.False(Game.wellDoneScreen.activeSelf);
         Assert.False(GameManager.levelComplete);
 
-        Press(() => Game.TryRemoveNode(Scenes.NodeAt(0, 1)));
+        Scenes.Press(() => Game.TryRemoveNode(Scenes.NodeAt(0, 1)));
         Taps(1, 0, 1, 1, 2, 1, 2, 2);
         Assert.True(win.GetBool("2Heart") && !win.GetBool("3Heart"));
         Assert.True(Find<AudioSource>("Fanfare2").isPlaying);
 
-        Press(() => Game.TryRemoveNode(Scenes.NodeAt(1, 1)));
+        Scenes.Press(() => Game.TryRemoveNode(Scenes.NodeAt(1, 1)));
         Taps(2, 0, 2, 1, 2, 2);
         Assert.True(win.GetBool("3Heart") && Game.wellDoneScreen.activeSelf);
         Assert.True(Find<AudioSource>("Fanfare3").isPlaying && Find<AudioSource>("Fireworks").isPlaying);
@@ -190,7 +190,7 @@ public class PlayTests : GameTest
         Assert.True(Game.winScreenAnimator.GetBool("3Heart"));
         Assert.Empty(CheevoManager.unlocked);
 
-        Press(() => Game.RemoveLastNode());
+        Scenes.Press(() => Game.RemoveLastNode());
         SteamManager.Initialized = true;
         Taps(2, 2);
         Assert.Equal(new[] { (eAchievements)5 }, CheevoManager.unlocked);

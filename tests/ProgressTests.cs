@@ -41,7 +41,7 @@ public class ProgressTests : GameTest
     public void TransitionsMoveBetweenScenesAfterTheCloudsClose()
     {
         Play(1);
-        Press(() => Game.TransitionToNextLevel());
+        Scenes.Press(() => Game.TransitionToNextLevel());
         Assert.False(Game.cloudsAnimator.GetBool("Open"));
         Assert.Equal(1, Scene);
         Host.Frames(25);
@@ -84,8 +84,6 @@ public class ProgressTests : GameTest
         Assert.False(Object.FindObjectOfType<GUILevelSwapper>(false));
     }
 
-    static string Hearts(LevelSelectButton b) => new string(new[] { b.left, b.mid, b.right }.Select(h => h.color.Equals(b.heartLitColour) ? 'H' : '-').ToArray());
-
     static void Record(int level, int hams, int total)
     {
         Game.saveData.dictionary[level] = new LevelSaveData(total, hams, 5, level, null) { completed = true };
@@ -104,7 +102,7 @@ public class ProgressTests : GameTest
         swapper.gameObject.SetActive(true);
         Host.Frames(1);
         LevelSelectButton[] buttons = Object.FindObjectsOfType<LevelSelectButton>();
-        Assert.Equal(new[] { "01 HHH", "02 H-H", "03 H--", "04 HHH", "05 ---" }, buttons.Select(b => b.levelNumber.text + " " + Hearts(b)));
+        Assert.Equal(new[] { "01 HHH", "02 H-H", "03 H--", "04 HHH", "05 ---" }, buttons.Select(b => b.levelNumber.text + " " + GameExample.Hearts(b)));
         Assert.Equal(new[] { false, false, false, false, true }, buttons.Select(b => b.lockIcon.enabled));
         Assert.False(buttons[4].GetComponent<Button>().interactable);
 
@@ -112,7 +110,7 @@ public class ProgressTests : GameTest
         Record(2, 3, 3);
         Record(3, 3, 3);
         buttons[4].Init();
-        Assert.Equal("05 HHH", buttons[4].levelNumber.text + " " + Hearts(buttons[4]));
+        Assert.Equal("05 HHH", buttons[4].levelNumber.text + " " + GameExample.Hearts(buttons[4]));
         Assert.True(buttons[4].GetComponent<Button>().interactable);
 
         // Others need 4 stars from the block before theirs: 3 for every ham, 2 above 0.65, else 1.
@@ -186,9 +184,9 @@ public class ProgressTests : GameTest
         highlight.SelectThis();
         Assert.Same(highlight.gameObject, EventSystem.current.currentSelectedGameObject);
 
-        Press(() => Object.FindObjectOfType<GUIGoToMainMenu>(false).GoToMainMenu());
+        Scenes.Press(() => Object.FindObjectOfType<GUIGoToMainMenu>(false).GoToMainMenu());
         Assert.Equal(0, Scene);
-        Press(() => Object.FindObjectOfType<LoadLevel>(false).GoToScene());
+        Scenes.Press(() => Object.FindObjectOfType<LoadLevel>(false).GoToScene());
         Assert.Equal(1, Scene);
 
         SteamManager.Initialized = true;

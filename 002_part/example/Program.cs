@@ -26,6 +26,11 @@ public class GameExample
         new[] { 0, 0, 1, 0, 2, 2, 2, 1, 3, 1, 3, 2 },
     };
 
+    /// <summary>
+    /// A level select button's hearts, left to right: H lit, - not.
+    /// </summary>
+    public static string Hearts(LevelSelectButton button) => new string(new[] { button.left, button.mid, button.right }.Select(h => h.color.Equals(button.heartLitColour) ? 'H' : '-').ToArray());
+
     public static string Path(Connection dog) => string.Join(" ", dog.nodes.Select(n => n.transform.position.x + "," + n.transform.position.z));
 
     public static void Main()
@@ -43,8 +48,7 @@ public class GameExample
             {
                 if (taps[i] == Undo)
                 {
-                    Host.Input(() => GameManager.instance.RemoveLastNode());
-                    Host.Frames(2);
+                    Scenes.Press(() => GameManager.instance.RemoveLastNode());
                     Console.WriteLine("Undo: " + Path(GameManager.instance.currentConnection));
                     i--;
                     continue;
@@ -70,8 +74,7 @@ public class GameExample
         Console.WriteLine("== " + SceneManager.GetActiveScene().name + ", level select");
         foreach (LevelSelectButton button in Object.FindObjectsOfType<LevelSelectButton>())
         {
-            string hearts = new string(new[] { button.left, button.mid, button.right }.Select(h => h.color.Equals(button.heartLitColour) ? 'H' : '-').ToArray());
-            Console.WriteLine("Level " + button.levelNumber.text + " hearts " + hearts + (button.lockIcon.enabled ? " locked" : " open"));
+            Console.WriteLine("Level " + button.levelNumber.text + " hearts " + Hearts(button) + (button.lockIcon.enabled ? " locked" : " open"));
         }
     }
 }

@@ -48,6 +48,15 @@ public static class Scenes
         Host.Frames(2);
     }
 
+    /// <summary>
+    /// Clicks a button, here the call it makes, then runs two frames.
+    /// </summary>
+    public static void Press(System.Action click)
+    {
+        Host.Input(click);
+        Host.Frames(2);
+    }
+
     static GameObject Child(GameObject parent, string name)
     {
         GameObject child = new GameObject(name);
