@@ -34,6 +34,15 @@ public class LibraryTests : HostTest
         Host.Frames(50);
         Assert.Equal(emitted, fountain.particleCount);
         Assert.True(fountain.isStopped);
+        // Stop ends every emission, so each new one starts within one step's variance.
+        for (int i = 0; i < 10; i++)
+        {
+            SparklerManager.Emit("Fountain", at);
+            Host.Frames(3);
+            Assert.True(fountain.particleCount > emitted);
+            emitted = fountain.particleCount;
+            SparklerManager.Stop("Fountain");
+        }
 
         Transform icon = SparklerManager.Emit("Icon", at).transform;
         Host.Frames(100);
@@ -42,6 +51,10 @@ public class LibraryTests : HostTest
         SparklerManager.Stop("Icon");
         Host.Frames(100);
         Assert.InRange(icon.localScale.x, 0, 0.01f);
+        SparklerManager.Emit("Icon", at, Vector3.forward);
+        SparklerManager.Emit("Icon", at, 2);
+        Host.Frames(100);
+        Assert.InRange(icon.localScale.x, 0.99f, 1);
 
         GameObject copy = SparklerManager.Emit("Instantiator", at, 3);
         Assert.Equal("Confetti(Clone)", copy.name);
@@ -170,8 +183,8 @@ public class LibraryTests : HostTest
         Assert.True(SuperProbe.DoStraighten(new Vector3(3, 4, 5)) == new Vector3(0, 4, 0));
         Assert.Equal(90, SuperProbe.DoAngleSigned(Vector3.forward, Vector3.right, Vector3.up), 3);
         Assert.Equal(-90, SuperProbe.DoAngleSigned(Vector3.right, Vector3.forward, Vector3.up), 3);
-        // One more than the power of two, as written.
-        Assert.Equal(1, SuperProbe.DoBitmaskToDecimal(1));
-        Assert.Equal(2, SuperProbe.DoBitmaskToDecimal(2));
+        Assert.Equal(0, SuperProbe.DoBitmaskToDecimal(1));
+        Assert.Equal(1, SuperProbe.DoBitmaskToDecimal(2));
+        Assert.Equal(26, SuperProbe.DoBitmaskToDecimal(1 << 26));
     }
 }

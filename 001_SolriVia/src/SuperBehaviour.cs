@@ -117,7 +117,7 @@ public abstract class SuperBehaviour : MonoBehaviour
     static protected int BitmaskToDecimal(int bitmask)
     {
             // here, logarithmically, we assume bitmask == 2^x, then...
-         return (int)((Mathf.Log(bitmask) + Mathf.Log(2)) / Mathf.Log(2));
+         return Mathf.RoundToInt(Mathf.Log(bitmask) / Mathf.Log(2));
            
     }
 

@@ -40,6 +40,17 @@ namespace SolriVia
             return gameObject;
         }
 
+        /// <summary>
+        /// The icon has no particles to count, so the base agent's other Play overloads, which end here, show it at the passed pos.
+        /// </summary>
+        /// <param name="pos"></param>
+        /// <param name="minNum"></param>
+        /// <param name="maxNum"></param>
+        public override GameObject Play(Vector3 pos, int minNum, int maxNum)
+        {
+            return Play(pos);
+        }
+
         public override GameObject Stop()
         {
             on = false;

@@ -41,7 +41,7 @@ namespace SolriVia
         /// <param name="maxNum"></param>
         public override GameObject Play(Vector3 pos, int minNum, int maxNum)
         {
-            int num = Random.Range(minNum, maxNum);
+            int num = Random.Range(minNum, maxNum + 1);
             for (int i = 1; i < num; i++)
             {
                 Play(pos);

@@ -89,7 +89,7 @@ namespace SolriVia
             float t = 0;
             while(t < 1)
             {
-                line.SetWidth(startWidth.Lerp(0, t), startWidth.Lerp(0, t));
+                line.SetWidth(startWidth.Lerp(0, t), endWidth.Lerp(0, t));
                 line.SetColors(startColour.LerpTo(Color.clear, t), endColour.LerpTo(Color.clear, t));
 
                 t += Time.deltaTime / duration;
