@@ -29,12 +29,21 @@ public class ProgressTests : GameTest
         Game.saveData = new SaveData();
         Assert.True(GameManager.LoadData());
         Assert.Equal(3, Game.saveData.dictionary[1].hamsCollected);
+        byte[] saved = File.ReadAllBytes(SaveFile);
 
         Game.ClearDataAndReload();
         Assert.Empty(Game.saveData.dictionary);
         Host.Frames(1);
         Assert.Equal(0, Scene);
         Assert.Empty(Game.saveData.dictionary);
+
+        // A save that can't be read is kept beside the new one, and the game goes on.
+        byte[] cut = saved[..(saved.Length / 2)];
+        File.WriteAllBytes(SaveFile, cut);
+        Host.Start(0);
+        Host.Frames(1);
+        Assert.Equal(1, Scene);
+        Assert.Equal(cut, File.ReadAllBytes(SaveFile + ".bak"));
     }
 
     [Fact]
@@ -57,7 +66,7 @@ public class ProgressTests : GameTest
         Assert.Equal(2, Scene);
 
         Game.GotoLevel(4);
-        Host.Frames(1);
+        Host.Frames(30);
         Assert.Equal(4, Scene);
 
         // After every fifth level, the main menu opens on its level select.
@@ -77,7 +86,7 @@ public class ProgressTests : GameTest
 
         // The last scene in the build goes on to the main menu.
         Game.GotoLevel(6);
-        Host.Frames(1);
+        Host.Frames(30);
         Game.TransitionToNextLevel();
         Host.Frames(30);
         Assert.Equal(0, Scene);
@@ -155,17 +164,17 @@ public class ProgressTests : GameTest
         Assert.True(removeAds.gameObject.activeSelf);
 
         Game.GotoLevel(11);
-        Host.Frames(2);
+        Host.Frames(30);
         Assert.False(Game.showAd);
         Assert.False(Object.FindObjectOfType<GUIHideIfNoAd>(true).gameObject.activeSelf);
 
         Game.GotoLevel(9);
-        Host.Frames(2);
+        Host.Frames(30);
         Assert.False(Game.showAd);
 
         PlayerPrefs.SetInt("remove_ads", 1);
         Game.GotoLevel(10);
-        Host.Frames(2);
+        Host.Frames(30);
         Assert.False(Game.showAd);
         removeAds = Object.FindObjectOfType<HideThisIfAdsRemoved>(true);
         removeAds.CheckIfShouldBeHiddenAndHide();

@@ -27,6 +27,7 @@ public class BulbCounterUI : MonoBehaviour
             transform.localScale = Vector3.one * temp;
             yield return null;
         }
+        transform.localScale = Vector3.one;
     }
 
     // Update is called once per frame

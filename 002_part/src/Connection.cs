@@ -300,7 +300,8 @@ public class Connection
             NodeSetup(_node);
         }
 
-        if(ends.Contains(_node as EndNode))
+        // In a lock list, the loop above has already completed the dog at its end
+        if(_node.lockList == null && ends.Contains(_node as EndNode))
         {
             complete = true;
             SetEating(complete);

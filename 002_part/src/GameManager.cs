@@ -109,6 +109,11 @@ public class GameManager : MonoBehaviour
         SceneManager.sceneLoaded += SceneManager_sceneLoaded;
     }
 
+    void OnDestroy()
+    {
+        SceneManager.sceneLoaded -= SceneManager_sceneLoaded;
+    }
+
     // Update is called once per frame
     void Update()
     {
@@ -425,7 +430,7 @@ public class GameManager : MonoBehaviour
                 Debug.LogWarning("The winScreen var is not pointed at the win screen object");
             }
         }
-        else if(wellDoneScreen.activeInHierarchy)
+        else if(wellDoneScreen == null || wellDoneScreen.activeInHierarchy)
         {
             levelComplete = false;
             if (wellDoneScreen != null)
@@ -502,11 +507,19 @@ public class GameManager : MonoBehaviour
                 return true;
             }
         }
-        catch
+        catch (System.Exception e)
         {
+            string path = Application.persistentDataPath + "/data.ppsave";
+            if (File.Exists(path))
+            {
+                //Save can't be read - keep a copy of it, so the player's progress isn't lost when the new save replaces it
+                Debug.LogError("Save could not be read, copied to " + path + ".bak: " + e.Message);
+                File.Copy(path, path + ".bak", true);
+            }
+
             if (CreateSave())
             {
-                //Save not found - creating save and reloading level
+                //Save not found or unreadable - creating save and reloading level
                 return false;
             }
             else
@@ -520,9 +533,7 @@ public class GameManager : MonoBehaviour
 
     public void GotoLevel(int index)
     {
-        cloudsAnimator.SetBool("Open", false);
-        Invoke("ChangeLevel", 0.5f);
-        SceneManager.LoadScene(index);
+        StartCoroutine(LevelTransition(index));
     }
 
     public static bool CreateSave()
