@@ -177,7 +177,7 @@ public class PlayTests : GameTest
 
         GameManager.LoadData();
         LevelSaveData record = Game.saveData.dictionary[1];
-        Assert.Equal((3, 3, true), (record.hamsCollected, record.totalHams, record.completed));
+        Assert.Equal((3, 3, 5, true), (record.hamsCollected, record.totalHams, record.totalLength, record.completed));
         Assert.True(Game.saveData.dictionary.ContainsKey(2));
         Assert.Equal(1, Game.saveData.lastLevelPlaying);
     }

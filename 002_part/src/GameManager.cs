@@ -603,7 +603,8 @@ public class GameManager : MonoBehaviour
             connectionLengthCompleted += connection.nodes.Count;
         }
 
-        if (levelData.totalLength > connectionLengthCompleted)
+        //A new record has no length yet (0), so the first completion always records one
+        if (levelData.totalLength == 0 || levelData.totalLength > connectionLengthCompleted)
         {
             levelData.totalLength = connectionLengthCompleted;
         }
