@@ -183,12 +183,12 @@ public class Connection
 
         // With Node as the static type, TryAddNode(Portal) is not chosen by overload resolution,
         // so portals reach this overload as plain nodes.
-        if (_node as StartNode is StartNode)
+        if (_node is StartNode)
         {
             return false;
         }
 
-        if (_node as EndNode is EndNode && !ends.Contains(_node as EndNode))
+        if (_node is EndNode && !ends.Contains(_node as EndNode))
         {
             return false;
         }
@@ -205,7 +205,7 @@ public class Connection
         if (Physics.Raycast(_node.transform.position, Vector3.forward, out RaycastHit hit, 3)) // Forward direction
         {
             Node nowD = hit.collider.GetComponent<Node>();
-            if (nowD != null && !(nowD as Portal is Portal) && _node.lockList == null)
+            if (nowD != null && !(nowD is Portal) && _node.lockList == null)
             {
                 if (TryAddNode(hit.collider.GetComponent<Node>(), false))
                 {
@@ -217,7 +217,7 @@ public class Connection
         if (Physics.Raycast(_node.transform.position, Vector3.back, out hit, 3))
         {
             Node nowD = hit.collider.GetComponent<Node>();
-            if (nowD != null && !(nowD as Portal is Portal) && _node.lockList == null)
+            if (nowD != null && !(nowD is Portal) && _node.lockList == null)
             {
                 if (TryAddNode(hit.collider.GetComponent<Node>(), false))
                 {
@@ -229,7 +229,7 @@ public class Connection
         if (Physics.Raycast(_node.transform.position, Vector3.left, out hit, 3))
         {
             Node nowD = hit.collider.GetComponent<Node>();
-            if (nowD != null && !(nowD as Portal is Portal) && _node.lockList == null)
+            if (nowD != null && !(nowD is Portal) && _node.lockList == null)
             {
                 if (TryAddNode(hit.collider.GetComponent<Node>(), false))
                 {
@@ -242,7 +242,7 @@ public class Connection
         if (Physics.Raycast(_node.transform.position, Vector3.right, out hit, 3))
         {
             Node nowD = hit.collider.GetComponent<Node>();
-            if (nowD != null && !(nowD as Portal is Portal) && _node.lockList == null)
+            if (nowD != null && !(nowD is Portal) && _node.lockList == null)
             {
                 if (TryAddNode(hit.collider.GetComponent<Node>(), false))
                 {
@@ -286,7 +286,7 @@ public class Connection
                                 break;
                             }
 
-                            if (_node.lockList.nodes[i] as Portal is Portal)
+                            if (_node.lockList.nodes[i] is Portal)
                             {
                                 NodeSetup((_node.lockList.nodes[i] as Portal).otherEnd);
                             }
@@ -472,7 +472,7 @@ public class Connection
             }
 
             // A portal left at the tail without its otherEnd just before it is dropped as well.
-            if (nodes[nodes.Count - 1] as Portal is Portal)
+            if (nodes[nodes.Count - 1] is Portal)
             {
                 if (nodes[nodes.Count - 2] != null && (nodes[nodes.Count - 2] != (nodes[nodes.Count - 1] as Portal).otherEnd))
                 {

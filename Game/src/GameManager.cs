@@ -395,7 +395,7 @@ public class GameManager : MonoBehaviour
                     }
                 }
                 wellDoneScreen.SetActive(true);
-                float percentOfBulbsActive = (float)hamCount / (float)bulbs.Count;
+                float percentOfBulbsActive = (float)hamCount / bulbs.Count;
 
                 if(percentOfBulbsActive == 1)
                 {

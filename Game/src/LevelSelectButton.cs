@@ -75,7 +75,7 @@ public class LevelSelectButton : MonoBehaviour
                 if(GameManager.instance.saveData.dictionary.ContainsKey(i) && GameManager.instance.saveData.dictionary[i].completed)
                 {
                     LevelSaveData data = GameManager.instance.saveData.dictionary[i];
-                    float ham = (float)data.hamsCollected / (float)data.totalHams;
+                    float ham = (float)data.hamsCollected / data.totalHams;
 
                     if (ham > 0.99999f)
                     {
@@ -119,7 +119,7 @@ public class LevelSelectButton : MonoBehaviour
             // When both counts are zero, every heart stays unlit even for a completed level.
             if (levelData.hamsCollected != 0 || levelData.totalHams != 0)
             {
-                float ham = (float)levelData.hamsCollected / (float)levelData.totalHams;
+                float ham = (float)levelData.hamsCollected / levelData.totalHams;
 
                 if (ham > 0.99999f)
                 {

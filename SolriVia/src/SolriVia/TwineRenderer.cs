@@ -58,7 +58,7 @@ namespace SolriVia
 
             if (points > 2) {
                 for(int i = 1; i < points - 1; i++) {
-                    Vector3 pos = startPos + (endPos - startPos) * ((float)i / (float)points);
+                    Vector3 pos = startPos + (endPos - startPos) * ((float)i / points);
                     pos += Random.insideUnitSphere * maxPointDisplacement;
                     line.SetPosition(i, pos);
                 }
