@@ -235,7 +235,7 @@ namespace UnityEngine
     public static class Mathf
     {
         internal const float Deg2Rad = (float)(Math.PI / 180);
-        internal const float Rad2Deg = (float)(180 / Math.PI);
+        public const float Rad2Deg = (float)(180 / Math.PI);
 
         public static float Log(float f) => (float)Math.Log(f);
         public static float Atan2(float y, float x) => (float)Math.Atan2(y, x);

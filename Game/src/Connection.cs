@@ -7,7 +7,7 @@ using UnityEngine;
 /// </summary>
 public class Connection
 {
-    private Vector3 vectorUp = new Vector3(0, 1, 0);
+    private Vector3 vectorUp = Vector3.up;
     private Vector3 upPointFive = new Vector3(0, 0.5f, 0);
 
     public List<EndNode> ends = new List<EndNode>();
@@ -533,7 +533,7 @@ public class Connection
         }
         else
         {
-            SolriVia.SparklerManager.Emit("RemoveDog", _node.transform.position + vectorUp * .5f);
+            SolriVia.SparklerManager.Emit("RemoveDog", _node.transform.position + upPointFive);
         }
 
         if (_node.lockList != null)

@@ -137,7 +137,7 @@ public abstract class SuperBehaviour : MonoBehaviour
     }
     static protected float AngleSignedDeg(Vector3 a, Vector3 b, Vector3 n)
     {
-        return AngleSigned(a, b, n) * 57.29578f;
+        return AngleSigned(a, b, n) * Mathf.Rad2Deg;
     }
 
   #endregion
