@@ -17,14 +17,14 @@ public class BulbCounterUI : MonoBehaviour
 
     IEnumerator PopText()
     {
-        float temp = 1.5f;
-        transform.localScale = Vector3.one * temp;
+        float scale = 1.5f;
+        transform.localScale = Vector3.one * scale;
 
-        while (temp > 1)
+        while (scale > 1)
         {
             // Shrinks from 1.5 at 2 per second, so a pop lasts about a quarter second.
-            temp -= Time.deltaTime * 2;
-            transform.localScale = Vector3.one * temp;
+            scale -= Time.deltaTime * 2;
+            transform.localScale = Vector3.one * scale;
             yield return null;
         }
         transform.localScale = Vector3.one;

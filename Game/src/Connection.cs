@@ -53,17 +53,17 @@ public class Connection
 
     public void HighlightDog()
     {
-        foreach(Node now in nodes)
+        foreach(Node node in nodes)
         {
-            now.highlighted = true;   // Makes all Nodes highlighted 
+            node.highlighted = true;   // Makes all Nodes highlighted 
         }
     }
 
     public void DeHighlightDog()
     {
-        foreach (Node now in nodes)
+        foreach (Node node in nodes)
         {
-            now.highlighted = false;
+            node.highlighted = false;
         }
     }
 
@@ -204,8 +204,8 @@ public class Connection
     {
         if (Physics.Raycast(_node.transform.position, Vector3.forward, out RaycastHit hit, 3)) // Forward direction
         {
-            Node nowD = hit.collider.GetComponent<Node>();
-            if (nowD != null && !(nowD is Portal) && _node.lockList == null)
+            Node hitNode = hit.collider.GetComponent<Node>();
+            if (hitNode != null && !(hitNode is Portal) && _node.lockList == null)
             {
                 if (TryAddNode(hit.collider.GetComponent<Node>(), false))
                 {
@@ -216,8 +216,8 @@ public class Connection
 
         if (Physics.Raycast(_node.transform.position, Vector3.back, out hit, 3))
         {
-            Node nowD = hit.collider.GetComponent<Node>();
-            if (nowD != null && !(nowD is Portal) && _node.lockList == null)
+            Node hitNode = hit.collider.GetComponent<Node>();
+            if (hitNode != null && !(hitNode is Portal) && _node.lockList == null)
             {
                 if (TryAddNode(hit.collider.GetComponent<Node>(), false))
                 {
@@ -228,8 +228,8 @@ public class Connection
 
         if (Physics.Raycast(_node.transform.position, Vector3.left, out hit, 3))
         {
-            Node nowD = hit.collider.GetComponent<Node>();
-            if (nowD != null && !(nowD is Portal) && _node.lockList == null)
+            Node hitNode = hit.collider.GetComponent<Node>();
+            if (hitNode != null && !(hitNode is Portal) && _node.lockList == null)
             {
                 if (TryAddNode(hit.collider.GetComponent<Node>(), false))
                 {
@@ -241,8 +241,8 @@ public class Connection
 
         if (Physics.Raycast(_node.transform.position, Vector3.right, out hit, 3))
         {
-            Node nowD = hit.collider.GetComponent<Node>();
-            if (nowD != null && !(nowD is Portal) && _node.lockList == null)
+            Node hitNode = hit.collider.GetComponent<Node>();
+            if (hitNode != null && !(hitNode is Portal) && _node.lockList == null)
             {
                 if (TryAddNode(hit.collider.GetComponent<Node>(), false))
                 {
@@ -391,10 +391,10 @@ public class Connection
             return false;
         }
 
-        foreach (Node now in nodes)
+        foreach (Node node in nodes)
         {
 
-            if (now == _node)
+            if (node == _node)
             {
                 return false;
             }

@@ -188,12 +188,12 @@ public class GameManager : MonoBehaviour
         Analytics.CustomEvent(eventName, val);
     }
 
-    void SceneManager_sceneLoaded(Scene arg0, LoadSceneMode arg1)
+    void SceneManager_sceneLoaded(Scene scene, LoadSceneMode mode)
     {
         //get the current level
-        if (!arg0.name.Contains("Manager"))
+        if (!scene.name.Contains("Manager"))
         {
-            currentLevel = arg0;
+            currentLevel = scene;
         }
     }
 
